@@ -120,6 +120,8 @@ public class Speech : MonoBehaviour {
 		if (instance != null) {
 
 			if (showNextNode == true) {
+				// The timer moves on instead of the click, so the click's listeners go first.
+				ReferenceHolder.core.ClickCatcher.GetComponent<Button>().onClick.RemoveAllListeners();
 				scriptSource.GetComponent<Entity>().dialogueEngine(1, stageIndex, -1, nextNodeId);
 			}
 

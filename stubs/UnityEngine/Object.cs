@@ -150,13 +150,8 @@ namespace UnityEngine {
 			get { return gameObject.transform; }
 		}
 
-		public string tag {
-			get { return gameObject.tag; }
-		}
-
 		public override string name {
 			get { return gameObject.name; }
-			set { gameObject.name = value; }
 		}
 
 		public T GetComponent<T>() where T : class {
@@ -213,7 +208,6 @@ namespace UnityEngine {
 
 		public Transform parent {
 			get { return parentTransform; }
-			set { SetParent(value); }
 		}
 
 		//Keeps the world position

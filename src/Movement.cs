@@ -149,9 +149,9 @@ public class Movement : MonoBehaviour {
 
 					Vector2 dif = fixedPlayerV2 - playerV2;
 
-					// The walk stops when the hit lies within 1 unit on either axis. Example: a
-					// hit 0.5 to the side and 5 ahead still stops it.
-					if (Mathf.Abs (dif.x) < 1.0f || Mathf.Abs (dif.y) < 1.0f) {
+					// The walk stops when the hit lies within 1 unit on both axes, so a collider
+					// further ahead lets it go on.
+					if (Mathf.Abs (dif.x) < 1.0f && Mathf.Abs (dif.y) < 1.0f) {
 						canMove = false;
 					}
 				}

@@ -47,8 +47,9 @@ public class JobTests : Play {
 		Assert.False(animator.GetBool("walkSouthEast"));
 		Assert.DoesNotContain("step_grass", run("show"));
 
-		run("click 10 -4", "wait 2");
-		Assert.InRange(player.x, 3, 5.5f);
+		run("click 3 -4", "wait 1", "click 12 -4", "wait 2");
+		Assert.Equal(-4, player.y);
+		Assert.InRange(player.x, 4.5f, 5.5f);
 		Assert.True(animator.GetBool("idle"));
 	}
 

@@ -209,7 +209,7 @@ public static class Scenes {
 	static void fillDatabase(Database d) {
 		string[] names = { "Coin", "Stick", "String", "Fishing Rod", "Gem", "Statue", "Lamp", "Map" };
 		for (int i = 0; i < names.Length; i++) {
-			d.items.Add(new items { id = i + 1, name = names[i] });
+			d.items.Add(new items { id = i + 1, name = names[i], useFunction = "" });
 			if (i < 5) {
 				d.itemsMeta.Add(new itemsMeta { existingItemId = i + 1, icon = new Sprite(names[i].ToLower().Replace(' ', '_') + "_icon") });
 			}

@@ -164,6 +164,9 @@ public class JobTests : Play {
 		Assert.Contains("ItemSlot(Clone): colour 1 1 1 1, sprite string_icon", screen);
 		Assert.Equal(new[] { "x1", "x1", "x1" }, shown("Quantity"));
 
+		string logged = log.ToString();
+		run("press ItemSlot(Clone) 1", "press Use", "wait 0.1");
+		Assert.Equal(logged, log.ToString());
 		run("press ItemSlot(Clone) 0");
 		Assert.True(find("InventoryTools").activeSelf);
 		Assert.Equal(1, Host.all.Count(g => g.name == "Selected" && g.activeInHierarchy));

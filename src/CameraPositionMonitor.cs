@@ -14,7 +14,7 @@ public class CameraPositionMonitor : MonoBehaviour {
 
 	/// <summary>
 	/// The camera follows the player on both axes while the player is strictly inside the bounds.
-	/// Otherwise one axis follows and the other is pinned to the nearer bound.
+	/// Otherwise one axis follows and the other is pinned to the nearer bound; in a corner both are pinned.
 	/// </summary>
 	void Update(){
 		GameObject camera=GameObject.FindGameObjectWithTag("MainCamera");
@@ -33,7 +33,7 @@ public class CameraPositionMonitor : MonoBehaviour {
 			else if (player.transform.position.x<maxCameraX && player.transform.position.x>minCameraX){
 				camera.transform.position=new Vector3(player.transform.position.x,camera.transform.position.y,camera.transform.position.z);
 				cameraStatus=1;
-				if(player.transform.position.y>maxCameraY){  
+				if(player.transform.position.y>=maxCameraY){  
 					boundary=2;
 				}
 				else{
@@ -44,7 +44,7 @@ public class CameraPositionMonitor : MonoBehaviour {
 			else{
 				camera.transform.position=new Vector3(camera.transform.position.x,player.transform.position.y,camera.transform.position.z);
 				cameraStatus=2;
-				if(player.transform.position.x>maxCameraX){
+				if(player.transform.position.x>=maxCameraX){
 					boundary=2;
 				}
 				else{
@@ -60,6 +60,14 @@ public class CameraPositionMonitor : MonoBehaviour {
 				}
 				else{
 					camera.transform.position=new Vector3(maxCameraX,camera.transform.position.y,camera.transform.position.z);
+				}
+
+				// In a corner the player is outside the y bounds too, so y is pinned as well.
+				if(player.transform.position.y>maxCameraY){
+					camera.transform.position=new Vector3(camera.transform.position.x,maxCameraY,camera.transform.position.z);
+				}
+				else if(player.transform.position.y<minCameraY){
+					camera.transform.position=new Vector3(camera.transform.position.x,minCameraY,camera.transform.position.z);
 				}
 			}
 			else if(cameraStatus==1){

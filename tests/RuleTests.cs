@@ -69,7 +69,7 @@ public class RuleTests : Play {
 	[Fact]
 	public void cameraIsPinnedToEachBound() {
 		Transform player = GameObject.FindWithTag("Player").transform;
-		foreach ((float x, float y, string camera) in new[] { (15f, 1f, "camera: 10 1"), (-15f, 1f, "camera: -10 1"), (2f, 8f, "camera: 2 5"), (2f, -8f, "camera: 2 -5") }) {
+		foreach ((float x, float y, string camera) in new[] { (15f, 1f, "camera: 10 1"), (-15f, 1f, "camera: -10 1"), (2f, 8f, "camera: 2 5"), (2f, -8f, "camera: 2 -5"), (15f, 8f, "camera: 10 5"), (10f, 1f, "camera: 10 1"), (2f, 5f, "camera: 2 5") }) {
 			player.position = new Vector3(x, y, 0.5f);
 			Assert.Contains(camera, run("wait 0.02", "show"));
 		}

@@ -233,7 +233,7 @@ public class Entity : MonoBehaviour {
 							}
 							else if(itr.removeQuantity){
 								//Remove desired quantity
-								if(Database.core.items[itemIndex].quantity-itr.quantityToRemove<0){
+								if(Database.core.items[itemIndex].quantity-itr.quantityToRemove<=0){
 									Database.core.items[itemIndex].quantity=0;
 									Database.core.items[itemIndex].acquired=false;
 								}

@@ -138,6 +138,7 @@ public class JobTests : Play {
 		Assert.True(quest(1).questCompleted);
 		Assert.True(quest(2).questAcquired);
 		Assert.Equal(0, item(5).quantity);
+		Assert.False(item(5).acquired);
 		Assert.False(item(8).acquired);
 		Assert.Equal(2, item(1).quantity);
 		Assert.Equal(1, Database.core.entities[0].entityStageId);

@@ -84,11 +84,13 @@ public class SaveLoad : MonoBehaviour {
 			bf.Binder = new SaveDataBinder ();
 			FileStream file = File.Open (Application.persistentDataPath + savename, FileMode.Open);
 
-			// A corrupt file or a refused type throws here, and the file stays open because Close
-			// is not reached.
-			PlayerData data = (PlayerData)bf.Deserialize(file);
-
-			file.Close ();
+			// A corrupt file or a refused type throws here; the file is closed either way.
+			PlayerData data;
+			try {
+				data = (PlayerData)bf.Deserialize(file);
+			} finally {
+				file.Close ();
+			}
 
 			// Only starts the fade coroutine. The lists below are assigned right away, before the
 			// scene has changed.
@@ -106,11 +108,11 @@ public class SaveLoad : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The file is created first, so an exception below leaves it empty or partly written.
+	/// The file is created only once the data is gathered, so a failure there leaves an older save as
+	/// it was.
 	/// </summary>
 	public void Save(string filename) {
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file = File.Create(Application.persistentDataPath + "/" + filename);
 
 		PlayerData data = new PlayerData();
 
@@ -127,8 +129,13 @@ public class SaveLoad : MonoBehaviour {
 		data.player_x = playerPos.x;
 		data.player_y = playerPos.y;
 
-		bf.Serialize (file, data);
-		file.Close ();
+		FileStream file = File.Create(Application.persistentDataPath + "/" + filename);
+
+		try {
+			bf.Serialize (file, data);
+		} finally {
+			file.Close ();
+		}
 	}
 
 }

@@ -14,6 +14,8 @@ public class Speech : MonoBehaviour {
 	[Tooltip("Speech bubble prefab.")]
 	public GameObject speechBubble;
 
+	private UnityAction clickListener;
+
 	public void genText(nodes node, int stageIndex, GameObject scriptSource) {
 		GameObject source;
 
@@ -75,11 +77,16 @@ public class Speech : MonoBehaviour {
 
 		Button buttonRef = ReferenceHolder.core.ClickCatcher.GetComponent<Button>();
 
-		// A listener is added on every call and never removed. Old listeners only destroy bubbles
-		// that still exist.
-		buttonRef.onClick.AddListener(() =>{
+		// Only the newest bubble keeps a click listener, so listeners do not build up and a click
+		// removes the current bubble.
+		if (clickListener != null) {
+			buttonRef.onClick.RemoveListener (clickListener);
+		}
+
+		clickListener = () =>{
 			clickKill(instance, source);
-		});
+		};
+		buttonRef.onClick.AddListener(clickListener);
 	}
 
 	private void clickKill(GameObject instance, GameObject source) {
@@ -92,12 +99,14 @@ public class Speech : MonoBehaviour {
 	private IEnumerator optionsCheck(GameObject instance, GameObject scriptSource, nodes node) {
 		bool found = false;
 
-		while (found == false) {
+		// Polls once per frame while the bubble or the options are shown, so a check whose bubble
+		// and options are gone takes no later choice.
+		while (found == false && (instance != null || ReferenceHolder.core.OptionObject.activeSelf)) {
 			yield return new WaitForEndOfFrame();
 
 			foreach(int optionId in node.optionsIds) {
 				// Resets every selected option of this node; only the first one found destroys the
-				// bubble. The loop polls once per frame until then.
+				// bubble.
 				if (scriptSource.GetComponent<Entity> ().options [SupportFunctions.core.findOptionIndexById (optionId, scriptSource)].selected == true) {
 					scriptSource.GetComponent<Entity> ().options [SupportFunctions.core.findOptionIndexById (optionId, scriptSource)].selected = false;
 

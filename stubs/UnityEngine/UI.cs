@@ -35,6 +35,10 @@ namespace UnityEngine.Events {
 			listeners.Add(call);
 		}
 
+		public void RemoveListener(UnityAction call) {
+			listeners.Remove(call);
+		}
+
 		public void RemoveAllListeners() {
 			listeners.Clear();
 		}

@@ -74,9 +74,8 @@ public class Movement : MonoBehaviour {
 			StopCoroutine (move);
 		}
 
-		if (movementSoundRoutine != null) {
-			StopCoroutine (movementSoundRoutine);
-		}
+		// Also destroys the last walk's step source, as IEmS adds a new one.
+		StopSound ();
 
 		player.GetComponent<CircleCollider2D>().enabled = true;
 

@@ -53,7 +53,6 @@ public class Movement : MonoBehaviour {
 
 	[Header("Player animator trasnition parameters.")]
 	public movementAnimations matp; 
-	private static Dictionary<string, int> ac;
 
 	[Tooltip("How should the x, y spawn position of the raycast box be adjusted ?")]
 	public Vector2 rayCastSpawnAdjustments = new Vector2(0.0f, 0.0f);
@@ -74,15 +73,15 @@ public class Movement : MonoBehaviour {
 			StopCoroutine (move);
 		}
 
-		// Also destroys the last walk's step source, as IEmS adds a new one.
+		// Also destroys the last walk's step source, as movementSound adds a new one.
 		StopSound ();
 
 		player.GetComponent<CircleCollider2D>().enabled = true;
 
-		move = StartCoroutine (IEm());
+		move = StartCoroutine (movement());
 
 		if (playStepSound) {
-			movementSoundRoutine = StartCoroutine (IEmS ());
+			movementSoundRoutine = StartCoroutine (movementSound ());
 		}
 	}
 
@@ -94,7 +93,7 @@ public class Movement : MonoBehaviour {
 		// always stopped.
 		if (this.move != null) {
 			StopCoroutine (move);
-			abm (matp.idle);
+			setAnimationBool (matp.idle);
 
 			player.GetComponent<CircleCollider2D> ().enabled = false;
 
@@ -116,7 +115,7 @@ public class Movement : MonoBehaviour {
 	}
 
 	//IEnumerator that adjusts position
-	private IEnumerator IEm() {
+	private IEnumerator movement() {
 		moving = true;
 
 		Vector2 playerV2 = player.transform.position;
@@ -144,9 +143,7 @@ public class Movement : MonoBehaviour {
 				RaycastHit2D hit = Physics2D.Linecast (playerV2, coordinates, 1 << LayerMask.NameToLayer ("CollisionLayer"));
 
 				if (hit) {
-					Vector2 fixedPlayerV2 = hit.point;
-
-					Vector2 dif = fixedPlayerV2 - playerV2;
+					Vector2 dif = hit.point - playerV2;
 
 					// The walk stops when the hit lies within 1 unit on both axes, so a collider
 					// further ahead lets it go on.
@@ -168,7 +165,7 @@ public class Movement : MonoBehaviour {
 
 	}
 
-	private IEnumerator IEmS() {
+	private IEnumerator movementSound() {
 		GameObject AudioHolder = ReferenceHolder.core.AudioHolder;
 		stepSource = AudioHolder.AddComponent<AudioSource> ();
 		stepSource.playOnAwake = false;
@@ -193,35 +190,35 @@ public class Movement : MonoBehaviour {
 	private void PlayAnimation(string dir) {
 		switch (dir) {
 		case "n": 
-			abm (matp.north);
+			setAnimationBool (matp.north);
 			break;
 
 		case "s":
-			abm (matp.south);
+			setAnimationBool (matp.south);
 			break;
 
 		case "e":
-			abm (matp.east);
+			setAnimationBool (matp.east);
 			break;
 
 		case "w":
-			abm (matp.west);
+			setAnimationBool (matp.west);
 			break;
 
 		case "se":
-			abm (matp.southEast);
+			setAnimationBool (matp.southEast);
 			break;
 
 		case "nw":
-			abm (matp.northWest);
+			setAnimationBool (matp.northWest);
 			break;
 
 		case "sw":
-			abm (matp.southWest);
+			setAnimationBool (matp.southWest);
 			break;
 
 		case "ne":
-			abm (matp.northEast);
+			setAnimationBool (matp.northEast);
 			break;
 
 		default:
@@ -233,15 +230,15 @@ public class Movement : MonoBehaviour {
 	/// Sets the named parameter true and every other animator bool false, so only one direction
 	/// state is active. Parameters are read fresh on each call.
 	/// </summary>
-	private void abm(string dir) {
-		List<string> ac = new List<string> ();
+	private void setAnimationBool(string dir) {
+		List<string> parameterNames = new List<string> ();
 		Animator playerAnimator = player.GetComponent<Animator> ();
 
 		foreach (AnimatorControllerParameter parameter in playerAnimator.parameters) {
-			ac.Add (parameter.name);
+			parameterNames.Add (parameter.name);
 		}
 
-		foreach (string parameter in ac) {
+		foreach (string parameter in parameterNames) {
 			if (dir == parameter) {
 				animator.SetBool (parameter, true);
 			} else {

@@ -59,18 +59,18 @@ public class LevelLoader : MonoBehaviour {
 
 		GameObject fadeScreen = ReferenceHolder.core.FadeScreen;
 
-		Color ec1 = fadeScreen.GetComponent<Image>().color;
-		ec1.a = 0.0f;
-		fadeScreen.GetComponent<Image>().color = ec1;
+		Color fadeColor = fadeScreen.GetComponent<Image>().color;
+		fadeColor.a = 0.0f;
+		fadeScreen.GetComponent<Image>().color = fadeColor;
 
 		fadeScreen.SetActive (true);
 
 		// Alpha rises by fadeSpeed every 0.01 s; with 0.01 it needs 100 steps, about one second
 		// plus frame delays.
-		while (ec1.a < 1.0f) {
-			ec1.a += fadeSpeed;
+		while (fadeColor.a < 1.0f) {
+			fadeColor.a += fadeSpeed;
 
-			fadeScreen.GetComponent<Image>().color = ec1;
+			fadeScreen.GetComponent<Image>().color = fadeColor;
 
 			yield return new WaitForSeconds (0.01f);
 		}
@@ -97,10 +97,10 @@ public class LevelLoader : MonoBehaviour {
 			GameObject.FindWithTag ("Player").transform.position = new Vector3 (data.player_x, data.player_y, playerZ);
 		}
 
-		while (ec1.a > 0.0f) {
-			ec1.a -= fadeSpeed;
+		while (fadeColor.a > 0.0f) {
+			fadeColor.a -= fadeSpeed;
 
-			fadeScreen.GetComponent<Image>().color = ec1;
+			fadeScreen.GetComponent<Image>().color = fadeColor;
 
 			yield return new WaitForSeconds (0.01f);
 		}
@@ -112,26 +112,26 @@ public class LevelLoader : MonoBehaviour {
 
 		locLabel.GetComponent<Text> ().text = levelName;
 
-		Color ec2 = locLabel.GetComponent<Text> ().color;
-		ec2.a = 0.0f;
-		locLabel.GetComponent<Text> ().color = ec2;
+		Color labelColor = locLabel.GetComponent<Text> ().color;
+		labelColor.a = 0.0f;
+		locLabel.GetComponent<Text> ().color = labelColor;
 
 		locLabel.SetActive (true);
 
-		while (ec2.a < 1.0f) {
-			ec2.a += labelFadeSpeed;
+		while (labelColor.a < 1.0f) {
+			labelColor.a += labelFadeSpeed;
 
-			locLabel.GetComponent<Text> ().color = ec2;
+			locLabel.GetComponent<Text> ().color = labelColor;
 
 			yield return new WaitForSeconds (0.01f);
 		}
 
 		yield return new WaitForSeconds (locationLabelDisplayTime);
 
-		while (ec2.a > 0.0f) {
-			ec2.a -= labelFadeSpeed;
+		while (labelColor.a > 0.0f) {
+			labelColor.a -= labelFadeSpeed;
 
-			locLabel.GetComponent<Text> ().color = ec2;
+			locLabel.GetComponent<Text> ().color = labelColor;
 
 			yield return new WaitForSeconds (0.01f);
 		}

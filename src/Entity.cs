@@ -250,12 +250,12 @@ public class Entity : MonoBehaviour {
 					//Give player a set of quests
 					foreach(int itr in nodes[nodeIndex].questsToGet){
 						//Get quest index
-						int itemIndex=SupportFunctions.core.findQuestIndexById(itr);
+						int questIndex=SupportFunctions.core.findQuestIndexById(itr);
 
 						//Player may get the quest if only it exists and hasn't been completed already
-						if(itemIndex!=-1 && Database.core.quests[itemIndex].questCompleted==false){
+						if(questIndex!=-1 && Database.core.quests[questIndex].questCompleted==false){
 							//Give the quest
-							Database.core.quests[itemIndex].questAcquired=true;
+							Database.core.quests[questIndex].questAcquired=true;
 						}
 					}
 				}
@@ -265,12 +265,12 @@ public class Entity : MonoBehaviour {
 					//Complete a certain set of quests
 					foreach(int itr in nodes[nodeIndex].questsToComplete){
 						//Get quest index
-						int itemIndex=SupportFunctions.core.findQuestIndexById(itr);
+						int questIndex=SupportFunctions.core.findQuestIndexById(itr);
 
 						//Quest may be completed only if it exists
-						if(itemIndex!=-1){
+						if(questIndex!=-1){
 							//Complete the quest
-							Database.core.quests[itemIndex].questCompleted=true;
+							Database.core.quests[questIndex].questCompleted=true;
 						}
 					}
 				}
@@ -386,19 +386,19 @@ public class Entity : MonoBehaviour {
 
 	}
 	//When an option that axists as a prefab is clicked
-	private void optionListener(int opIndex){
+	private void optionListener(int optionId){
 		//Set option panel OFF
 		ReferenceHolder.core.OptionObject.SetActive(false);
 
 		//Set the option's "selected" attribute to true, adding to the conditional dialogue system
-		int optionIndex=findOptionIndexById(opIndex);
+		int optionIndex=findOptionIndexById(optionId);
 		if(optionIndex!=-1){
 			// Marks the option as picked. Nothing here resets the mark.
 			options[optionIndex].selected=true;
 		}
 
 		//Intiate the next node using the display method
-		dialogueEngine(2,-1,opIndex,-1);
+		dialogueEngine(2,-1,optionId,-1);
 	}
 
 	//Entry point

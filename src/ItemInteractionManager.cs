@@ -28,20 +28,20 @@ public class ItemInteractionManager : MonoBehaviour
 
         if(dist <= maximumDistanceFromPlayer)
         {
-            int itemIndex = itemClicked.GetComponent<Item>().id; //We access its script and get its id.
-            int instanceIndex = itemClicked.GetComponent<Item>().instanceId;
+            int itemId = itemClicked.GetComponent<Item>().id; //We access its script and get its id.
+            int instanceId = itemClicked.GetComponent<Item>().instanceId;
             
             // Out-of-range or non-pickup items are ignored silently.
             if(itemClicked.GetComponent<Item>().canBePickedUp)
             {
-                int databaseIndex = SupportFunctions.core.findItemIndexById(itemIndex); //Need the index in the Database array, not the id! 
+                int databaseIndex = SupportFunctions.core.findItemIndexById(itemId); //Need the index in the Database array, not the id! 
 
                 if(databaseIndex != -1)
                 {
                     Database.core.items[databaseIndex].acquired = true; //We enable the boolean in the database
                     Database.core.items[databaseIndex].quantity++;
                     // Recorded so Item.Start hides this instance after later scene loads.
-                    Database.core.items[databaseIndex].pickedUpInstanceIds.Add(instanceIndex);
+                    Database.core.items[databaseIndex].pickedUpInstanceIds.Add(instanceId);
                     Destroy(itemClicked); //The item instance is no longer needed since it has been picked up.
                     SupportFunctions.core.displayName(null, true);
                     
@@ -79,8 +79,7 @@ public class ItemInteractionManager : MonoBehaviour
         while(ReferenceHolder.core.PopUp.transform.localPosition.x > goalPopUpX)
         {
             Vector3 pos = ReferenceHolder.core.PopUp.transform.localPosition;
-            Vector3 newPos = new Vector3(pos.x = pos.x - popUpSpeed, pos.y, pos.z);
-            ReferenceHolder.core.PopUp.transform.localPosition = newPos;
+            ReferenceHolder.core.PopUp.transform.localPosition = new Vector3(pos.x - popUpSpeed, pos.y, pos.z);
 
             yield return new WaitForSeconds(0.01f);
         }
@@ -94,8 +93,7 @@ public class ItemInteractionManager : MonoBehaviour
         while(ReferenceHolder.core.PopUp.transform.localPosition.x < defaultPopUpX)
         {
             Vector3 pos = ReferenceHolder.core.PopUp.transform.localPosition;
-            Vector3 newPos = new Vector3(pos.x = pos.x + popUpSpeed, pos.y, pos.z);
-            ReferenceHolder.core.PopUp.transform.localPosition = newPos;
+            ReferenceHolder.core.PopUp.transform.localPosition = new Vector3(pos.x + popUpSpeed, pos.y, pos.z);
 
             yield return new WaitForSeconds(0.01f);
         }

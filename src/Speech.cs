@@ -45,7 +45,7 @@ public class Speech : MonoBehaviour {
 		Vector3 txtPos = source.transform.position;
 
 		//spawn speechBubble
-		GameObject instance = Instantiate (speechBubble, txtPos, Quaternion.identity, GameObject.FindWithTag("speechHolder").transform) as GameObject;
+		GameObject instance = Instantiate (speechBubble, txtPos, Quaternion.identity, GameObject.FindWithTag("speechHolder").transform);
 		// A source is added to every bubble even with no audio, so the sound ends when the bubble
 		// is destroyed.
 		AudioSource src = instance.AddComponent<AudioSource> ();

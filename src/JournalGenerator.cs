@@ -12,9 +12,8 @@ public class JournalGenerator : MonoBehaviour
         foreach(journal j in Database.core.journal)
         {
             Text t = ReferenceHolder.core.JournalText.GetComponent<Text>();
-            string s = t.text;
             // Each entry becomes one "name : entry" line in database order.
-            t.text = s + j.name + " : " + j.entry + "\n";
+            t.text += j.name + " : " + j.entry + "\n";
         }
     }
 }
